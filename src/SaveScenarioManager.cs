@@ -4,9 +4,8 @@ using System.Windows;
 using Docu_Generator.Common;
 using Docu_Generator.Common.Configuration;
 using Docu_Generator.Common.Enums;
-using Docu_Generator.Common.Translations;
+using Docu_Generator.Common.Factory;
 using Docu_Generator.Localization;
-using Docu_Generator.Properties;
 using Docu_Generator.UI;
 using Docu_Generator.ViewModel;
 using Microsoft.Win32;
@@ -183,9 +182,12 @@ namespace Docu_Generator
 				{
 					resultPath = SessionConfiguration.Instance.ResultPath + "\\" + SessionConfiguration.Instance.PackageName;
                     
-                    // This branch never produces ".dscn", so a checked scenario box still yields
-                    // .mht when the path comes from the session.
-                    if (isWord)
+                    // A checked scenario box yields ".dscn" here as well.
+                    if (isDscn)
+                    {
+                        resultPath += ".dscn";
+                    }
+                    else if (isWord)
                     {
                         resultPath += ".doc";
                     }
@@ -297,7 +299,7 @@ namespace Docu_Generator
                     {
                         // Other generation errors are only logged, and the method still returns
                         // true.
-                        Factory.Log.Warn("Some problems dulring generating scenario.", ex);
+                        Log.Warn("Some problems dulring generating scenario.", ex);
                         break;
                     }
 				}
