@@ -1,0 +1,361 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Linq;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Docu_Generator.Common;
+using Docu_Generator.Common.Configuration;
+using Docu_Generator.Common.Model;
+using Docu_Generator.Localization;
+
+namespace Docu_Generator.Hook
+{
+    /// <summary>
+    /// Records the user's work: low-level keyboard and mouse hooks on the UI thread take the
+    /// screenshots and act on the hot keys; a foreground hook watches for elevated windows.
+    /// </summary>
+    public static class Hook
+    {
+        // The hook delegates stay referenced here, so they are not collected while hooked.
+        private static readonly Win32Api.LowLevelHookProc KeyboardProc = OnKeyboard;
+        private static readonly Win32Api.LowLevelHookProc MouseProc = OnMouse;
+        private static readonly Win32Api.WinEventProc ForegroundProc = OnForegroundChanged;
+
+        private static IntPtr keyboardHook;
+        private static IntPtr mouseHook;
+        private static IntPtr foregroundHook;
+        private static bool isPaused;
+        private static bool isElevated;
+        private static SynchronizationContext context;
+
+        internal enum HotKey
+        {
+            None,
+            Start,
+            Stop,
+            Pause,
+            Screenshot,
+            Annotation
+        }
+
+        public static event EventHandler RecordStarted;
+
+        public static event EventHandler RecordStoped;
+
+        public static event EventHandler RecordPaused;
+
+        public static event EventHandler RecordContinued;
+
+        public static event EventHandler AddAnnotationHotKeyClicked;
+
+        public static event EventHandler WindowElevationModeChanged;
+
+        /// <summary>
+        /// Whether the process of the foreground window is elevated; one whose token this
+        /// program may not read counts as elevated.
+        /// </summary>
+        public static bool IsCurrentWindowElevated
+        {
+            get
+            {
+                Win32Api.GetWindowThreadProcessId(Win32Api.GetForegroundWindow(), out uint processId);
+                IntPtr process = Win32Api.OpenProcess(Win32Api.PROCESS_QUERY_LIMITED_INFORMATION, false, processId);
+                if (process == IntPtr.Zero)
+                {
+                    return false;
+                }
+
+                try
+                {
+                    if (!Win32Api.OpenProcessToken(process, Win32Api.TOKEN_QUERY, out IntPtr token))
+                    {
+                        return true;
+                    }
+
+                    Win32Api.GetTokenInformation(token, Win32Api.TokenElevation, out int elevation, sizeof(int), out int length);
+                    Win32Api.CloseHandle(token);
+                    return elevation != 0;
+                }
+                finally
+                {
+                    Win32Api.CloseHandle(process);
+                }
+            }
+        }
+
+        public static void ClearEvents()
+        {
+            RecordStarted = null;
+            RecordStoped = null;
+            RecordPaused = null;
+            RecordContinued = null;
+            AddAnnotationHotKeyClicked = null;
+            WindowElevationModeChanged = null;
+        }
+
+        /// <summary>
+        /// Installs the hooks on the calling thread, which must pump messages, and raises
+        /// RecordStarted.
+        /// </summary>
+        public static void StartHook()
+        {
+            RemoveHooks();
+            context = SynchronizationContext.Current;
+            IntPtr module = Win32Api.GetModuleHandle(null);
+            keyboardHook = Win32Api.SetWindowsHookEx(Win32Api.WH_KEYBOARD_LL, KeyboardProc, module, 0);
+            mouseHook = Win32Api.SetWindowsHookEx(Win32Api.WH_MOUSE_LL, MouseProc, module, 0);
+            if (keyboardHook == IntPtr.Zero || mouseHook == IntPtr.Zero)
+            {
+                var error = new Win32Exception();
+                RemoveHooks();
+                throw error;
+            }
+
+            foregroundHook = Win32Api.SetWinEventHook(
+                Win32Api.EVENT_SYSTEM_FOREGROUND, Win32Api.EVENT_SYSTEM_FOREGROUND, IntPtr.Zero, ForegroundProc, 0, 0, Win32Api.WINEVENT_OUTOFCONTEXT);
+            isPaused = false;
+            RecordStarted?.Invoke(null, EventArgs.Empty);
+        }
+
+        public static void StopHook()
+        {
+            RemoveHooks();
+            RecordStoped?.Invoke(null, EventArgs.Empty);
+        }
+
+        public static void SetPaused(bool paused)
+        {
+            isPaused = paused;
+            (paused ? RecordPaused : RecordContinued)?.Invoke(null, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The text of the held modifiers as HotKeysConfigurationViewModel.BeginKeys writes them,
+        /// e.g. "Alt + Ctrl"; empty when none is held.
+        /// </summary>
+        internal static string GetModifierText(bool alt, bool ctrl, bool shift)
+        {
+            return string.Join(" + ", new[] { alt ? "Alt" : null, ctrl ? "Ctrl" : null, shift ? "Shift" : null }.Where(text => text != null));
+        }
+
+        /// <summary>
+        /// Which configured pair the key pressed with the modifiers is; the first that fits wins.
+        /// </summary>
+        internal static HotKey FindHotKey(string modifiers, Keys key)
+        {
+            bool Is(string begin, string end) =>
+                modifiers == begin && string.Equals(key.ToString(), end, StringComparison.OrdinalIgnoreCase);
+
+            if (Is(GeneralConfiguration.HotKeysBkStartRecord, GeneralConfiguration.HotKeysEkStartRecord))
+            {
+                return HotKey.Start;
+            }
+
+            if (Is(GeneralConfiguration.HotKeysBkStopRecord, GeneralConfiguration.HotKeysEkStopRecord))
+            {
+                return HotKey.Stop;
+            }
+
+            if (Is(GeneralConfiguration.HotKeysBkPauseRecord, GeneralConfiguration.HotKeysEkPauseRecord))
+            {
+                return HotKey.Pause;
+            }
+
+            if (Is(GeneralConfiguration.HotKeysBkScrn, GeneralConfiguration.HotKeysEkScrn))
+            {
+                return HotKey.Screenshot;
+            }
+
+            return Is(GeneralConfiguration.HotKeysBkAnnotation, GeneralConfiguration.HotKeysEkAnnotation) ? HotKey.Annotation : HotKey.None;
+        }
+
+        /// <summary>
+        /// A button press takes a screenshot in none-key mode, or when the snapshot key is held.
+        /// </summary>
+        internal static bool IsSnapshotClick(int message, string modifiers)
+        {
+            return GetActionText(message) != null &&
+                   (GeneralConfiguration.IsNoneKeySnapshotOn || modifiers == GeneralConfiguration.HotKeysMakeFreeSnapshot);
+        }
+
+        /// <summary>
+        /// The action stored with a screenshot: the pressed button, or the screenshot key for any
+        /// other message; null for a message that is no button press.
+        /// </summary>
+        internal static string GetActionText(int message)
+        {
+            switch (message)
+            {
+                case Win32Api.WM_LBUTTONDOWN:
+                    return TranslationManager.Instance["Hook.LeftClick"];
+                case Win32Api.WM_RBUTTONDOWN:
+                    return TranslationManager.Instance["Hook.RightClick"];
+                case Win32Api.WM_MBUTTONDOWN:
+                    return TranslationManager.Instance["Hook.MiddleClick"];
+                case Win32Api.WM_KEYDOWN:
+                case Win32Api.WM_SYSKEYDOWN:
+                    return TranslationManager.Instance["Hook.ScreenshotKey"];
+                default:
+                    return null;
+            }
+        }
+
+        private static string GetHeldModifiers()
+        {
+            return GetModifierText(
+                Win32Api.GetAsyncKeyState(Win32Api.VK_MENU) < 0,
+                Win32Api.GetAsyncKeyState(Win32Api.VK_CONTROL) < 0,
+                Win32Api.GetAsyncKeyState(Win32Api.VK_SHIFT) < 0);
+        }
+
+        private static void RemoveHooks()
+        {
+            Win32Api.UnhookWindowsHookEx(keyboardHook);
+            Win32Api.UnhookWindowsHookEx(mouseHook);
+            Win32Api.UnhookWinEvent(foregroundHook);
+            keyboardHook = mouseHook = foregroundHook = IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// A hot key is kept from the other program and acted on once the hook has returned.
+        /// </summary>
+        private static IntPtr OnKeyboard(int code, IntPtr wParam, IntPtr lParam)
+        {
+            int message = wParam.ToInt32();
+            if (code >= 0 && (message == Win32Api.WM_KEYDOWN || message == Win32Api.WM_SYSKEYDOWN))
+            {
+                HotKey hotKey = FindHotKey(GetHeldModifiers(), (Keys)Marshal.ReadInt32(lParam));
+                if (hotKey != HotKey.None)
+                {
+                    if (context == null)
+                    {
+                        OnHotKey(hotKey, message);
+                    }
+                    else
+                    {
+                        context.Post(state => OnHotKey(hotKey, message), null);
+                    }
+
+                    return (IntPtr)1;
+                }
+            }
+
+            return Win32Api.CallNextHookEx(keyboardHook, code, wParam, lParam);
+        }
+
+        private static void OnHotKey(HotKey hotKey, int message)
+        {
+            switch (hotKey)
+            {
+                case HotKey.Start when isPaused:
+                    SetPaused(false);
+                    break;
+                case HotKey.Stop:
+                    StopHook();
+                    break;
+                case HotKey.Pause when !isPaused:
+                    SetPaused(true);
+                    break;
+                case HotKey.Screenshot when !isPaused:
+                    Win32Api.GetCursorPos(out Point cursor);
+                    TakeScreenshot(cursor, GetActionText(message));
+                    break;
+                case HotKey.Annotation:
+                    AddAnnotationHotKeyClicked?.Invoke(null, EventArgs.Empty);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// A click on another program's window is taken before that program sees it.
+        /// </summary>
+        private static IntPtr OnMouse(int code, IntPtr wParam, IntPtr lParam)
+        {
+            if (code >= 0 && !isPaused && IsSnapshotClick(wParam.ToInt32(), GetHeldModifiers()))
+            {
+                Point cursor = Marshal.PtrToStructure<Point>(lParam);
+                Win32Api.GetWindowThreadProcessId(Win32Api.WindowFromPoint(cursor), out uint processId);
+                if (processId != Process.GetCurrentProcess().Id)
+                {
+                    TakeScreenshot(cursor, GetActionText(wParam.ToInt32()));
+                }
+            }
+
+            return Win32Api.CallNextHookEx(mouseHook, code, wParam, lParam);
+        }
+
+        private static void OnForegroundChanged(IntPtr hook, uint eventType, IntPtr window, int objectId, int childId, uint threadId, uint time)
+        {
+            bool elevated = IsCurrentWindowElevated;
+            if (elevated != isElevated)
+            {
+                isElevated = elevated;
+                WindowElevationModeChanged?.Invoke(null, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Saves the screen under the cursor as a PNG and adds it to the repository with the
+        /// cursor's place on it, the action, the foreground application and its focused edit text.
+        /// </summary>
+        private static void TakeScreenshot(Point cursor, string action)
+        {
+            Rectangle screen = Screen.FromPoint(cursor).Bounds;
+            string source = StorageManager.GetNewScreenshotPath();
+            using (var picture = new Bitmap(screen.Width, screen.Height))
+            {
+                using (var graphics = Graphics.FromImage(picture))
+                {
+                    graphics.CopyFromScreen(screen.Location, Point.Empty, screen.Size);
+                }
+
+                picture.Save(source, ImageFormat.Png);
+            }
+
+            uint threadId = Win32Api.GetWindowThreadProcessId(Win32Api.GetForegroundWindow(), out uint processId);
+            var item = new ScreenshotItem
+            {
+                Source = source,
+                MousePosition = new Point(cursor.X - screen.X, cursor.Y - screen.Y),
+                UserAction = action,
+                EditFieldContent = GetFocusedEditText(threadId)
+            };
+
+            using (var process = Process.GetProcessById((int)processId))
+            {
+                item.ApplicationName = process.ProcessName;
+                try
+                {
+                    item.ApplicationPath = process.MainModule.FileName;
+                }
+                catch (Win32Exception)
+                {
+                    // The modules of an elevated or system process can't be read.
+                }
+            }
+
+            ScreenshotRepository.Instance.Add(item);
+        }
+
+        private static string GetFocusedEditText(uint threadId)
+        {
+            var info = new Win32Api.GUITHREADINFO { cbSize = Marshal.SizeOf(typeof(Win32Api.GUITHREADINFO)) };
+            var className = new StringBuilder(256);
+            if (!Win32Api.GetGUIThreadInfo(threadId, ref info) ||
+                Win32Api.GetClassName(info.hwndFocus, className, className.Capacity) == 0 ||
+                className.ToString().IndexOf("edit", StringComparison.OrdinalIgnoreCase) < 0)
+            {
+                return null;
+            }
+
+            var text = new StringBuilder(4096);
+            Win32Api.SendMessageTimeout(info.hwndFocus, Win32Api.WM_GETTEXT, (IntPtr)text.Capacity, text, Win32Api.SMTO_ABORTIFHUNG, 200, out IntPtr result);
+            return text.ToString();
+        }
+    }
+}
