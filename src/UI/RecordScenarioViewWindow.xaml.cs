@@ -32,6 +32,7 @@ namespace Docu_Generator.UI
             this.DataContext = this.viewModel;
 
             TaskbarManager.Instance.SetWindow(this);
+            TaskbarManager.Instance.ShowHotKeyBalloon(10000);
 
             // position window on right bottom
             var leftSpaceWidth = System.Windows.SystemParameters.PrimaryScreenWidth - System.Windows.SystemParameters.WorkArea.Width;

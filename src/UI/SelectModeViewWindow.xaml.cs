@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.ComponentModel;
+using System.Windows.Input;
 using Docu_Generator.ViewModel;
 
 namespace Docu_Generator.UI
@@ -32,6 +33,19 @@ namespace Docu_Generator.UI
                 Dispatcher.BeginInvoke(new Action(Close));
             };
        }
+
+        /// <summary>
+        /// Runs the hover command that the element names in its Tag.
+        /// </summary>
+        private void ElementMouseEnter(object sender, MouseEventArgs e)
+        {
+            ((ICommand)((FrameworkElement)sender).Tag).Execute(null);
+        }
+
+        private void WindowMouseLeave(object sender, MouseEventArgs e)
+        {
+            viewModel.WindowMouseLeaveCommand.Execute(null);
+        }
 
         private void WindowClosing(object sender, CancelEventArgs e)
         {
