@@ -236,11 +236,8 @@ namespace Docu_Generator.ViewModel
             {
                 freeBegin = value;
                 // Picking "none" sets the global flag at once, even before Save or if the dialog
-                // is cancelled; choosing another key never clears it here.
-                if (freeBegin == NoneKeyText)
-                {
-                    GeneralConfiguration.IsNoneKeySnapshotOn = true;
-                }
+                // is cancelled; choosing another key clears it the same way.
+                GeneralConfiguration.IsNoneKeySnapshotOn = freeBegin == NoneKeyText;
                 RaisePropertyChanged("FreeBegin");
             }
         }
