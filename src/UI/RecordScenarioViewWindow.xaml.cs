@@ -43,6 +43,21 @@ namespace Docu_Generator.UI
             this.Top = System.Windows.SystemParameters.WorkArea.Height - this.Height;
         }
 
+        private void SaveToWordClick(object sender, RoutedEventArgs e)
+        {
+            SaveScenarioManager.Instance.SaveToWord();
+        }
+
+        private void SaveToHtmlClick(object sender, RoutedEventArgs e)
+        {
+            SaveScenarioManager.Instance.SaveToHtml();
+        }
+
+        private void SaveScenarioClick(object sender, RoutedEventArgs e)
+        {
+            SaveScenarioManager.Instance.SaveScenario();
+        }
+
         private void WindowClosing(object sender, CancelEventArgs e)
         {
             if (this.isCloseByViewModel)
