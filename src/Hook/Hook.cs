@@ -57,13 +57,18 @@ namespace Docu_Generator.Hook
 
         /// <summary>
         /// Whether the process of the foreground window is elevated; one whose token this
-        /// program may not read counts as elevated.
+        /// program may not read counts as elevated, this program's own windows never do.
         /// </summary>
         public static bool IsCurrentWindowElevated
         {
             get
             {
                 Win32Api.GetWindowThreadProcessId(Win32Api.GetForegroundWindow(), out uint processId);
+                if (processId == Process.GetCurrentProcess().Id)
+                {
+                    return false;
+                }
+
                 IntPtr process = Win32Api.OpenProcess(Win32Api.PROCESS_QUERY_LIMITED_INFORMATION, false, processId);
                 if (process == IntPtr.Zero)
                 {
