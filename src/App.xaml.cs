@@ -1,7 +1,5 @@
-using System.Linq;
 using System.Windows;
 using Docu_Generator.Common.Configuration;
-using Docu_Generator.Localization;
 
 namespace Docu_Generator
 {
@@ -14,11 +12,6 @@ namespace Docu_Generator
         private void ApplicationStartup(object sender, StartupEventArgs e)
         {
             SessionConfiguration.Instance.ParseArguments(e.Args);
-
-            foreach (var key in this.Resources.Keys.OfType<string>().Where(key => this.Resources[key] is string).ToList())
-            {
-                this.Resources[key] = TranslationManager.Instance["App." + key];
-            }
         }
     }
 }

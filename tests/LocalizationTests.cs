@@ -26,13 +26,15 @@ namespace DocuGenerator.Tests
             var code = Directory.GetFiles(source, "*.cs", SearchOption.AllDirectories).Select(File.ReadAllText);
             var keys = code.SelectMany(text => Regex.Matches(text, @"(?:Translate|TranslateFromResource)\(""([^""]+)""\)|(?:Instance|\btm)\[""([^""]+)""\]")
                 .Cast<Match>().Select(match => match.Groups[1].Success ? match.Groups[1].Value : match.Groups[2].Value));
-            var appTexts = Regex.Matches(File.ReadAllText(Path.Combine(source, "App.xaml")), @"<sys:String x:Key=""(\w+)""/>")
-                .Cast<Match>().Select(match => "App." + match.Groups[1].Value);
+            string appXaml = File.ReadAllText(Path.Combine(source, "App.xaml"));
+            var emptyAppTexts = Regex.Matches(appXaml, @"<sys:String x:Key=""(\w+)""\s*(/>|>\s*</)").Cast<Match>().Select(match => match.Groups[1].Value);
 
-            var missing = keys.Concat(appTexts).Distinct().Where(key => TranslationManager.Instance[key] == null).ToList();
+            var missing = keys.Distinct().Where(key => TranslationManager.Instance[key] == null).ToList();
 
             Assert.True(keys.Count() > 40);
             Assert.Empty(missing);
+            Assert.True(Regex.Matches(appXaml, "<sys:String ").Count > 50);
+            Assert.Empty(emptyAppTexts);
             Assert.Equal("Hold Ctrl while you click to take a screenshot.", string.Format(TranslationManager.Instance["RecordScenarioView.FirstTimeInfoHead"], "Ctrl"));
             Assert.Contains("e + f", string.Format(TranslationManager.Instance["TaskbarManager.EveryTimeBalloonText"], "a", "b", "c", "d", "e", "f"));
         }

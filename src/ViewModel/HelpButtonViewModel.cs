@@ -123,6 +123,18 @@ namespace Docu_Generator.ViewModel
         }
 
         /// <summary>
+        /// Opens the online help in the default application.
+        /// </summary>
+        private ICommand showHelpWindowCommand = null;
+        /// <summary>
+        /// Gets the ShowHelpWindowCommand command.
+        /// </summary>
+        public ICommand ShowHelpWindowCommand
+        {
+            get { return showHelpWindowCommand ?? (showHelpWindowCommand = new RelayCommand(param => { OpenLink(GeneralConfiguration.HelpUrl); }, (param) => { return true; })); }
+        }
+
+        /// <summary>
         /// Opens the default mail-software and adds the support-mail as reciever.
         /// </summary>
         private ICommand mailSupportCommand = null;
