@@ -45,6 +45,16 @@ namespace DocuGenerator.Tests
             Assert.Equal(HotKey.Start, RecordingHook.FindHotKey("Alt + Ctrl", Keys.F5));
             Assert.Equal(HotKey.None, RecordingHook.FindHotKey("Alt + Ctrl", Keys.R));
             GeneralConfiguration.Load();
+
+            // A key acts once for each press: its key-downs while it is held are repeats, until it
+            // is let go; letting go of another key changes nothing.
+            Assert.False(RecordingHook.IsRepeat(Win32Api.WM_KEYDOWN, Keys.C));
+            Assert.True(RecordingHook.IsRepeat(Win32Api.WM_KEYDOWN, Keys.C));
+            Assert.False(RecordingHook.IsRepeat(0x0105, Keys.LMenu));
+            Assert.True(RecordingHook.IsRepeat(Win32Api.WM_SYSKEYDOWN, Keys.C));
+            Assert.False(RecordingHook.IsRepeat(0x0101, Keys.C));
+            Assert.False(RecordingHook.IsRepeat(Win32Api.WM_KEYDOWN, Keys.C));
+            Assert.False(RecordingHook.IsRepeat(Win32Api.WM_KEYDOWN, Keys.D));
         }
 
         [Fact]

@@ -10,6 +10,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Docu_Generator.Common;
 using Docu_Generator.Common.Configuration;
+using Docu_Generator.Common.Factory;
 using Docu_Generator.Common.Model;
 using Docu_Generator.Localization;
 
@@ -31,6 +32,7 @@ namespace Docu_Generator.Hook
         private static IntPtr foregroundHook;
         private static bool isPaused;
         private static bool isElevated;
+        private static Keys lastKeyDown;
         private static SynchronizationContext context;
 
         internal enum HotKey
@@ -210,6 +212,22 @@ namespace Docu_Generator.Hook
             }
         }
 
+        /// <summary>
+        /// Whether a key message is an auto-repeat: a key-down of the key that went down last and
+        /// has not been let go since. Every key message passes here, key-ups included.
+        /// </summary>
+        internal static bool IsRepeat(int message, Keys key)
+        {
+            bool isDown = message == Win32Api.WM_KEYDOWN || message == Win32Api.WM_SYSKEYDOWN;
+            bool isRepeat = isDown && key == lastKeyDown;
+            if (isDown || key == lastKeyDown)
+            {
+                lastKeyDown = isDown ? key : Keys.None;
+            }
+
+            return isRepeat;
+        }
+
         private static string GetHeldModifiers()
         {
             return GetModifierText(
@@ -227,23 +245,37 @@ namespace Docu_Generator.Hook
         }
 
         /// <summary>
-        /// A hot key is kept from the other program and acted on once the hook has returned.
+        /// Runs the action on the UI thread once the hook has returned.
+        /// </summary>
+        private static void Post(Action action)
+        {
+            if (context == null)
+            {
+                action();
+            }
+            else
+            {
+                context.Post(state => action(), null);
+            }
+        }
+
+        /// <summary>
+        /// A hot key is kept from the other program and acted on once for each press, once the
+        /// hook has returned; its auto-repeats while it is held are kept too, but do nothing.
         /// </summary>
         private static IntPtr OnKeyboard(int code, IntPtr wParam, IntPtr lParam)
         {
             int message = wParam.ToInt32();
-            if (code >= 0 && (message == Win32Api.WM_KEYDOWN || message == Win32Api.WM_SYSKEYDOWN))
+            if (code >= 0)
             {
-                HotKey hotKey = FindHotKey(GetHeldModifiers(), (Keys)Marshal.ReadInt32(lParam));
+                var key = (Keys)Marshal.ReadInt32(lParam);
+                bool isRepeat = IsRepeat(message, key);
+                HotKey hotKey = message == Win32Api.WM_KEYDOWN || message == Win32Api.WM_SYSKEYDOWN ? FindHotKey(GetHeldModifiers(), key) : HotKey.None;
                 if (hotKey != HotKey.None)
                 {
-                    if (context == null)
+                    if (!isRepeat)
                     {
-                        OnHotKey(hotKey, message);
-                    }
-                    else
-                    {
-                        context.Post(state => OnHotKey(hotKey, message), null);
+                        Post(() => OnHotKey(hotKey, message));
                     }
 
                     return (IntPtr)1;
@@ -268,7 +300,8 @@ namespace Docu_Generator.Hook
                     break;
                 case HotKey.Screenshot when !isPaused:
                     Win32Api.GetCursorPos(out Point cursor);
-                    TakeScreenshot(cursor, GetActionText(message));
+                    uint threadId = Win32Api.GetWindowThreadProcessId(Win32Api.GetForegroundWindow(), out uint processId);
+                    TakeScreenshot(cursor, GetActionText(message), threadId, processId);
                     break;
                 case HotKey.Annotation:
                     AddAnnotationHotKeyClicked?.Invoke(null, EventArgs.Empty);
@@ -277,17 +310,18 @@ namespace Docu_Generator.Hook
         }
 
         /// <summary>
-        /// A click on another program's window is taken before that program sees it.
+        /// A click on another program's window is taken before that program sees it, and recorded
+        /// under that window.
         /// </summary>
         private static IntPtr OnMouse(int code, IntPtr wParam, IntPtr lParam)
         {
             if (code >= 0 && !isPaused && IsSnapshotClick(wParam.ToInt32(), GetHeldModifiers()))
             {
                 Point cursor = Marshal.PtrToStructure<Point>(lParam);
-                Win32Api.GetWindowThreadProcessId(Win32Api.WindowFromPoint(cursor), out uint processId);
+                uint threadId = Win32Api.GetWindowThreadProcessId(Win32Api.WindowFromPoint(cursor), out uint processId);
                 if (processId != Process.GetCurrentProcess().Id)
                 {
-                    TakeScreenshot(cursor, GetActionText(wParam.ToInt32()));
+                    TakeScreenshot(cursor, GetActionText(wParam.ToInt32()), threadId, processId);
                 }
             }
 
@@ -305,46 +339,70 @@ namespace Docu_Generator.Hook
         }
 
         /// <summary>
-        /// Saves the screen under the cursor as a PNG and adds it to the repository with the
-        /// cursor's place on it, the action, the foreground application and its focused edit text.
+        /// Copies the screen under the cursor now; once the hook has returned, saves it as a PNG
+        /// and adds it to the repository with the cursor's place on it, the action, and the
+        /// application and focused edit text of the window's thread. A failure is logged and
+        /// recording goes on.
         /// </summary>
-        private static void TakeScreenshot(Point cursor, string action)
+        private static void TakeScreenshot(Point cursor, string action, uint threadId, uint processId)
         {
             Rectangle screen = Screen.FromPoint(cursor).Bounds;
-            string source = StorageManager.GetNewScreenshotPath();
-            using (var picture = new Bitmap(screen.Width, screen.Height))
+            var picture = new Bitmap(screen.Width, screen.Height);
+            try
             {
                 using (var graphics = Graphics.FromImage(picture))
                 {
                     graphics.CopyFromScreen(screen.Location, Point.Empty, screen.Size);
                 }
-
-                picture.Save(source, ImageFormat.Png);
+            }
+            catch (Exception ex)
+            {
+                // The screen can't be read while it is locked or on the secure desktop.
+                picture.Dispose();
+                Log.Warn("The screen could not be copied for a screenshot.", ex);
+                return;
             }
 
-            uint threadId = Win32Api.GetWindowThreadProcessId(Win32Api.GetForegroundWindow(), out uint processId);
-            var item = new ScreenshotItem
+            Post(() =>
             {
-                Source = source,
-                MousePosition = new Point(cursor.X - screen.X, cursor.Y - screen.Y),
-                UserAction = action,
-                EditFieldContent = GetFocusedEditText(threadId)
-            };
-
-            using (var process = Process.GetProcessById((int)processId))
-            {
-                item.ApplicationName = process.ProcessName;
                 try
                 {
-                    item.ApplicationPath = process.MainModule.FileName;
-                }
-                catch (Win32Exception)
-                {
-                    // The modules of an elevated or system process can't be read.
-                }
-            }
+                    string source = StorageManager.GetNewScreenshotPath();
+                    picture.Save(source, ImageFormat.Png);
 
-            ScreenshotRepository.Instance.Add(item);
+                    var item = new ScreenshotItem
+                    {
+                        Source = source,
+                        MousePosition = new Point(cursor.X - screen.X, cursor.Y - screen.Y),
+                        UserAction = action,
+                        EditFieldContent = GetFocusedEditText(threadId)
+                    };
+
+                    try
+                    {
+                        using (var process = Process.GetProcessById((int)processId))
+                        {
+                            item.ApplicationName = process.ProcessName;
+                            item.ApplicationPath = process.MainModule.FileName;
+                        }
+                    }
+                    catch (Exception ex) when (ex is ArgumentException || ex is InvalidOperationException || ex is Win32Exception)
+                    {
+                        // The modules of an elevated or system process can't be read, and a program
+                        // that has just exited is gone; the screenshot is kept without them.
+                    }
+
+                    ScreenshotRepository.Instance.Add(item);
+                }
+                catch (Exception ex)
+                {
+                    Log.Warn("A screenshot could not be saved.", ex);
+                }
+                finally
+                {
+                    picture.Dispose();
+                }
+            });
         }
 
         private static string GetFocusedEditText(uint threadId)
