@@ -17,6 +17,7 @@ namespace Docu_Generator.Common
         private const int WdCollapseEnd = 0;
         private const int WdReplaceAll = 2;
         private const int WdDoNotSaveChanges = 0;
+        private const int WdAlertsNone = 0;
 
         private readonly string templatePath;
         private readonly dynamic word;
@@ -26,8 +27,18 @@ namespace Docu_Generator.Common
         {
             this.templatePath = templatePath;
             this.word = Activator.CreateInstance(Type.GetTypeFromProgID("Word.Application"));
-            this.word.Visible = false;
-            this.document = string.IsNullOrEmpty(templatePath) ? this.word.Documents.Add() : this.word.Documents.Add(templatePath);
+            try
+            {
+                // Hidden Word shows no prompt, which nobody could answer.
+                this.word.DisplayAlerts = WdAlertsNone;
+                this.word.Visible = false;
+                this.document = string.IsNullOrEmpty(templatePath) ? this.word.Documents.Add() : this.word.Documents.Add(templatePath);
+            }
+            catch
+            {
+                this.Quit();
+                throw;
+            }
         }
 
         /// <summary>Word's file format of the saved document (wdFormatDocument).</summary>
@@ -98,9 +109,29 @@ namespace Docu_Generator.Common
 
         public void Dispose()
         {
-            this.document.Close(SaveChanges: WdDoNotSaveChanges);
-            this.word.Quit(SaveChanges: WdDoNotSaveChanges);
-            Marshal.FinalReleaseComObject(this.word);
+            try
+            {
+                this.document.Close(SaveChanges: WdDoNotSaveChanges);
+            }
+            finally
+            {
+                this.Quit();
+            }
+        }
+
+        /// <summary>
+        /// Quits Word and releases it, even when Word refuses to quit.
+        /// </summary>
+        private void Quit()
+        {
+            try
+            {
+                this.word.Quit(SaveChanges: WdDoNotSaveChanges);
+            }
+            finally
+            {
+                Marshal.FinalReleaseComObject(this.word);
+            }
         }
     }
 }
