@@ -272,11 +272,14 @@ namespace Docu_Generator
 
 				    default:
 				        {
-				            break;
+				            // An extension that no document is written for ends the save with false,
+				            // as a missing one does, and nothing is written.
+				            return false;
 				        }
 				}
                     // A failed write of a locked file shows a message and loops back, reopening
-                    // the dialog unless the path comes from the session settings.
+                    // the dialog unless the path comes from the session settings; Cancel on the
+                    // message ends the save with false.
                     try
                     {
                         generator.GenerateReport(ScreenshotRepository.Instance.Items, templatePath, resultPath,
@@ -289,18 +292,21 @@ namespace Docu_Generator
                     }
                     catch (IOException ex)
                     {
-                        MessageBox.Show(TranslationManager.Instance.Translate("SaveOptionsView.FileLocked") as string,
+                        if (MessageBox.Show(TranslationManager.Instance.Translate("SaveOptionsView.FileLocked") as string,
                             TranslationManager.Instance.Translate("AboutView.FormProductName") as string,
-                            MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                            MessageBoxButton.OKCancel, MessageBoxImage.Exclamation) == MessageBoxResult.Cancel)
+                        {
+                            return false;
+                        }
+
                         continue;
                     }
 
                     catch (Exception ex)
                     {
-                        // Other generation errors are only logged, and the method still returns
-                        // true.
+                        // Other generation errors are logged, and the save ends with false.
                         Log.Warn("Some problems dulring generating scenario.", ex);
-                        break;
+                        return false;
                     }
 				}
 
@@ -391,11 +397,22 @@ namespace Docu_Generator
                 generator = new DocumentGenerator((template, name) => new HtmlDocument(template, name));
             }
 
-            generator.GenerateReport(ScreenshotRepository.Instance.Items, templatePath, resultPath, 
-                saveOptionsViewModel?.IsShowMousePosition ?? GeneralConfiguration.IsShowMousePosition, 
-                saveOptionsViewModel?.IsSaveUserAction ?? GeneralConfiguration.IsSaveUserAction, 
-                saveOptionsViewModel?.IsShowStartedApplicationInfo ?? GeneralConfiguration.IsShowStartedApplicationInfo, 
-                saveOptionsViewModel?.IsShowContentOfEditFields ?? GeneralConfiguration.IsShowContentOfEditFields);
+            // A locked file shows the same message as Save(bool) and ends the save with false.
+            try
+            {
+                generator.GenerateReport(ScreenshotRepository.Instance.Items, templatePath, resultPath, 
+                    saveOptionsViewModel?.IsShowMousePosition ?? GeneralConfiguration.IsShowMousePosition, 
+                    saveOptionsViewModel?.IsSaveUserAction ?? GeneralConfiguration.IsSaveUserAction, 
+                    saveOptionsViewModel?.IsShowStartedApplicationInfo ?? GeneralConfiguration.IsShowStartedApplicationInfo, 
+                    saveOptionsViewModel?.IsShowContentOfEditFields ?? GeneralConfiguration.IsShowContentOfEditFields);
+            }
+            catch (IOException)
+            {
+                MessageBox.Show(TranslationManager.Instance.Translate("SaveOptionsView.FileLocked") as string,
+                    TranslationManager.Instance.Translate("AboutView.FormProductName") as string,
+                    MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                return false;
+            }
 
             return true;
 		}
