@@ -40,10 +40,11 @@ namespace Docu_Generator.UI
                 range.Load(new MemoryStream(Encoding.UTF8.GetBytes(this.viewModel.Annotation)), DataFormats.Rtf);
 
             }
-            catch(XamlParseException ex)
+            catch (Exception ex) when (ex is XamlParseException || ex is ArgumentException)
             {
-                // Text that does not parse as RTF is replaced with an empty default RTF document
-                // and loaded again, so the stored annotation is overwritten.
+                // Text that does not parse as RTF (plain text gives an ArgumentException) is
+                // replaced with an empty default RTF document and loaded again, so the stored
+                // annotation is overwritten.
                 this.viewModel.Annotation = @"{\rtf1\ansi\ansicpg1252\uc1\htmautsp\deff2{\fonttbl{\f0\fcharset0 Times New Roman;}{\f2\fcharset0 Segoe UI;}}{\colortbl\red0\green0\blue0;\red255\green255\blue255;}\loch\hich\dbch\pard\plain\ltrpar\itap0{\lang1033\fs18\f2\cf0 \cf0\ql{\f2 \li0\ri0\sa0\sb0\fi0\ql\par}}}";
                 range.Load(new MemoryStream(Encoding.UTF8.GetBytes(this.viewModel.Annotation)), DataFormats.Rtf);
             }
@@ -63,13 +64,13 @@ namespace Docu_Generator.UI
                 return;
             }
 
-            // Setting DialogResult throws unless the window was shown with ShowDialog; it is set
-            // only if it already holds a value, otherwise the window just closes.
-            if (this.DialogResult.HasValue)
+            // Setting DialogResult throws unless the window was shown with ShowDialog; a window
+            // shown with Show just closes.
+            try
             {
                 DialogResult = !args.IsCancel;
             }
-            else
+            catch (InvalidOperationException)
             {
                 this.Close();
             }
