@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Docu_Generator.Common;
 using Docu_Generator.Common.Configuration;
 using Docu_Generator.Localization;
@@ -82,7 +83,11 @@ namespace DocuGenerator.Tests
         {
             using (var folder = new TestFolder())
             {
+                // The first recent template is gone: the dialog opens with it marked missing.
+                GeneralConfiguration.IsLastHtmlTemplateEmpty = false;
+                RecentTemplateManager.Add(folder.File("gone.html"), true);
                 var viewModel = new FirstSaveOptionsViewModel(null);
+                Assert.False(viewModel.IsValidPath);
                 string template = folder.File("t.html", "<html><body>[SCR]</body></html>");
 
                 TestFolder.RunTemplateCheck(viewModel, () => viewModel.TemplatePath = "\"" + template + "\"");
@@ -112,8 +117,19 @@ namespace DocuGenerator.Tests
         {
             using (var folder = new TestFolder())
             {
-                var viewModel = new SaveOptionsViewModel(null, true);
                 string marked = folder.File("marked.html", "<html><body><p>" + GeneralConfiguration.ScrMark + "</p></body></html>");
+
+                // The check of the preselected recent template, started first, leaves the passed
+                // missing path invalid, and Save does not store it.
+                GeneralConfiguration.IsLastWordTemplateEmpty = false;
+                RecentTemplateManager.Add(marked, true);
+                string missing = folder.File("missing.html");
+                var viewModel = new SaveOptionsViewModel(missing, true);
+                Thread.Sleep(1000);
+                Assert.False(viewModel.IsValidPath);
+                viewModel.SaveCommand.Execute(null);
+                Assert.DoesNotContain(missing, RecentTemplateManager.GetRecentFiles(true));
+
                 string table = folder.File("table.html", "<html><body><table><tr><td>Step</td></tr></table></body></html>");
                 string plain = folder.File("plain.html", "<html><body><p>Intro</p></body></html>");
                 string readOnly = folder.File("readonly.html", "<html><body><p>Intro</p></body></html>");

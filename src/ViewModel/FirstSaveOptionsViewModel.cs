@@ -7,6 +7,7 @@ using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
@@ -44,6 +45,11 @@ namespace Docu_Generator.ViewModel
 
     public FirstSaveOptionsViewModel(string templatePath, bool isConvert = false)
     {
+      // Set before a format is chosen, so the validity and the check that a recent template's
+      // path starts are not overwritten.
+      this.IsValidPath = true;
+      this.SetTempalteEnable(true);
+
       // Word is preselected only when MsWordInspector reports it available. Setting either flag
       // loads that format's recent templates and may fill TemplatePath.
       if (MsWordInspector.Instance.IsAvailable)
@@ -56,8 +62,6 @@ namespace Docu_Generator.ViewModel
       }
 
       SetResources(isConvert);
-      this.IsValidPath = true;
-      this.SetTempalteEnable(true);
 
       IsShowMousePosition = GeneralConfiguration.IsShowMousePosition;
       IsShowStartedApplicationInfo = GeneralConfiguration.IsShowStartedApplicationInfo;
@@ -141,7 +145,7 @@ namespace Docu_Generator.ViewModel
         {
           // The template is opened on a worker task so the dialog stays responsive; CheckTemplate
           // disables the inputs until it finishes.
-          Task.Factory.StartNew(this.CheckTemplate);
+          Task.Factory.StartNew(() => this.CheckTemplate(value));
         }
       }
     }
@@ -478,15 +482,22 @@ namespace Docu_Generator.ViewModel
     /// <summary>
     /// Runs on a worker task. The template is opened as HTML when IsHtmlChecked, otherwise as Word.
     /// If a table insert position or the ScrMark text is found, it returns early, and finally
-    /// leaves no status flag set.
+    /// leaves no status flag set. Checks run one at a time, and one whose path was replaced while
+    /// it waited changes nothing.
     /// </summary>
-    private void CheckTemplate()
+    [MethodImpl(MethodImplOptions.Synchronized)]
+    private void CheckTemplate(string path)
     {
+      if (path != this.TemplatePath)
+      {
+        return;
+      }
+
       this.SetTempalteEnable(false);
       try
       {
         this.IsAnalyzing = true;
-        using (var document = !IsHtmlChecked ? (IDocument)new WordDocument(this.TemplatePath) : new HtmlDocument(this.TemplatePath, string.Empty))
+        using (var document = !IsHtmlChecked ? (IDocument)new WordDocument(path) : new HtmlDocument(path, string.Empty))
         {
           TableInsertPosition position = default(TableInsertPosition);
           if (!document.GetTable(ref position) && !document.ContainsText(GeneralConfiguration.ScrMark))

@@ -9,6 +9,7 @@ using Docu_Generator.Localization;
 using Docu_Generator.Tools;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Input;
 namespace Docu_Generator.ViewModel
 {
@@ -143,7 +144,7 @@ namespace Docu_Generator.ViewModel
                 if (this.IsValidPath)
                 {
                     // CheckTemplate runs on a worker task and sets the status flags from there.
-                    Task.Factory.StartNew(this.CheckTemplate);
+                    Task.Factory.StartNew(() => this.CheckTemplate(value));
                 }
             }
         }
@@ -332,10 +333,17 @@ namespace Docu_Generator.ViewModel
         /// A template counts as suitable if it has a table insert position or contains ScrMark; in
         /// that case no status flag is left set. Otherwise IsNoScr is shown, or IsWriteProtected if
         /// the file is write protected. Any exception while opening or checking is shown as write
-        /// protected.
+        /// protected. Checks run one at a time, and one whose path was replaced while it waited
+        /// changes nothing.
         /// </summary>
-        private void CheckTemplate()
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        private void CheckTemplate(string path)
         {
+            if (path != this.TemplatePath)
+            {
+                return;
+            }
+
             this.SetTempalteEnable(false);
             try
             {
@@ -344,11 +352,11 @@ namespace Docu_Generator.ViewModel
 
                 if (!this.IsHtmlMode)
                 {
-                    template = new WordDocument(this.TemplatePath);
+                    template = new WordDocument(path);
                 }
                 else
                 {
-                    template = new HtmlDocument(this.TemplatePath, string.Empty);
+                    template = new HtmlDocument(path, string.Empty);
                 }
 
                 using (template)
