@@ -65,18 +65,25 @@ namespace DocuGenerator.Tests
         }
 
         [Fact]
-        public void TheNoneSnapshotKeyTurnsNoneKeyModeOnAndAnotherKeyOff()
+        public void TheNoneSnapshotKeyTurnsNoneKeyModeOnAndAnotherKeyOffWhenSaved()
         {
+            string snapshotKey = GeneralConfiguration.HotKeysMakeFreeSnapshot;
+            GeneralConfiguration.IsNoneKeySnapshotOn = false;
             var viewModel = new HotKeysConfigurationViewModel();
             string none = TranslationManager.Instance["HotKeysView.NoneKeyText"];
             Assert.Equal(none, viewModel.TakeScreenshotModeList.Last());
 
             viewModel.FreeBegin = none;
+            viewModel.CancelCommand.Execute(null);
+            Assert.False(GeneralConfiguration.IsNoneKeySnapshotOn);
+            viewModel.SaveCommand.Execute(null);
             Assert.True(GeneralConfiguration.IsNoneKeySnapshotOn);
             Assert.Equal(none, new HotKeysConfigurationViewModel().FreeBegin);
 
-            viewModel.FreeBegin = "Ctrl";
+            new HotKeysConfigurationViewModel { FreeBegin = "Ctrl" }.SaveCommand.Execute(null);
             Assert.False(GeneralConfiguration.IsNoneKeySnapshotOn);
+            GeneralConfiguration.HotKeysMakeFreeSnapshot = snapshotKey;
+            GeneralConfiguration.Save();
         }
 
         [Fact]

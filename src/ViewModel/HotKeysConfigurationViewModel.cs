@@ -235,9 +235,6 @@ namespace Docu_Generator.ViewModel
             set
             {
                 freeBegin = value;
-                // Picking "none" sets the global flag at once, even before Save or if the dialog
-                // is cancelled; choosing another key clears it the same way.
-                GeneralConfiguration.IsNoneKeySnapshotOn = freeBegin == NoneKeyText;
                 RaisePropertyChanged("FreeBegin");
             }
         }
@@ -376,8 +373,10 @@ namespace Docu_Generator.ViewModel
             GeneralConfiguration.HotKeysEkPauseRecord = PauseEnd;
 
             // FreeBegin may hold the translated "none" text, which is then stored as the snapshot
-            // hotkey itself.
+            // hotkey itself. Picking "none" turns the no-key snapshot flag on, another key turns
+            // it off; Cancel leaves it as it was.
             GeneralConfiguration.HotKeysMakeFreeSnapshot = FreeBegin;
+            GeneralConfiguration.IsNoneKeySnapshotOn = FreeBegin == NoneKeyText;
 
             GeneralConfiguration.HotKeysBkScrn = ManualBegin;
             GeneralConfiguration.HotKeysEkScrn = ManualEnd;
