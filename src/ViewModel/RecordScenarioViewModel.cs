@@ -481,7 +481,8 @@ namespace Docu_Generator.ViewModel
         /// </summary>
         private void AddAnnotationClickedExecute()
         {
-            var lastScreentshot = this.Screenshots.LastOrDefault();
+            // Read on the UI thread, which changes the list; from the hot key's thread as well.
+            var lastScreentshot = MainDispatcher.Invoke(() => this.Screenshots.LastOrDefault());
             if (lastScreentshot == null)
             {
                 return;
@@ -634,6 +635,9 @@ namespace Docu_Generator.ViewModel
                 SelectModeViewWindow window = new SelectModeViewWindow();
                 window.Show();
 
+                // The next recording window's view model takes the repository's events over.
+                ScreenshotRepository.Instance.ScreenshotAdded -= this.OnScreenshotAdded;
+                ScreenshotRepository.Instance.ScreenshotRemoved -= this.OnScreenshotRemoved;
                 this.RaiseRequestClose(this, null);
             }
             else
