@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Media;
 using Docu_Generator.Common.Configuration;
 using Docu_Generator.Localization;
 using Hardcodet.Wpf.TaskbarNotification;
@@ -25,14 +24,14 @@ namespace Docu_Generator
 		/// </summary>
 		private TaskbarManager()
 		{
-			System.Windows.Media.Imaging.BitmapImage iconUri = new System.Windows.Media.Imaging.BitmapImage();
-			iconUri.BeginInit();
-			iconUri.UriSource = new Uri(@"pack://application:,,,/Images/16.ico");
-			iconUri.EndInit();
+			System.Windows.Media.Imaging.BitmapImage iconImage = new System.Windows.Media.Imaging.BitmapImage();
+			iconImage.BeginInit();
+			iconImage.UriSource = new Uri(@"pack://application:,,,/Images/16.ico");
+			iconImage.EndInit();
 
 			this.taskBarIcon = new TaskbarIcon
 			                   {
-									IconSource = (ImageSource) iconUri,
+									IconSource = iconImage,
 									ToolTipText = TranslationManager.Instance.Translate("TaskbarManager.TooltipText") as string
 			                   };
 
