@@ -236,7 +236,7 @@ namespace Docu_Generator.ViewModel
                 return;
             }
 
-            var window1 = new EditAnnotationViewWindow(this);
+            var newWindow = new EditAnnotationViewWindow(this);
             
             // The shared window list is created the first time an editor is opened.
             if (RecordScenarioViewModel.AnotationWindow == null)
@@ -244,11 +244,11 @@ namespace Docu_Generator.ViewModel
                 RecordScenarioViewModel.AnotationWindow = new System.Collections.Generic.List<EditAnnotationViewWindow>();
             }
 
-            RecordScenarioViewModel.AnotationWindow.Add(window1);
+            RecordScenarioViewModel.AnotationWindow.Add(newWindow);
             // Owner is set before Show so the editor stays above the recording window and closes
-            // with it; WindowObject must be a Window.
-            window1.Owner = (Window)parentViewModel.WindowObject;
-            window1.Show();
+            // with it.
+            newWindow.Owner = parentViewModel.WindowObject;
+            newWindow.Show();
         }
         #endregion
     }
