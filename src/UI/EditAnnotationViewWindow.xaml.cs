@@ -82,7 +82,7 @@ namespace Docu_Generator.UI
             // button, so a closed editor is never matched later.
             if (RecordScenarioViewModel.AnotationWindow != null)
             {
-                var item = RecordScenarioViewModel.AnotationWindow.FirstOrDefault(item1 => item1.Equals(this));
+                var item = RecordScenarioViewModel.AnotationWindow.FirstOrDefault(window => window.Equals(this));
                 if (item != null)
                 {
                     RecordScenarioViewModel.AnotationWindow.Remove(this);

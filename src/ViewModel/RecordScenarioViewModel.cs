@@ -460,9 +460,9 @@ namespace Docu_Generator.ViewModel
         /// </summary>
         private void AddAnnotationHotKeyClicked()
         {
-            Thread t1 = new Thread(new ThreadStart(ShowAddAnnotation));
-            t1.SetApartmentState(ApartmentState.STA);
-            t1.Start();
+            Thread annotationThread = new Thread(new ThreadStart(ShowAddAnnotation));
+            annotationThread.SetApartmentState(ApartmentState.STA);
+            annotationThread.Start();
         }
         /// <summary>
         /// Screenshots.Count is read here on the worker thread, before the work is marshalled to

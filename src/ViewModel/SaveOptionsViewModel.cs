@@ -395,13 +395,13 @@ namespace Docu_Generator.ViewModel
 
         private void BrowseCommandExecute()
         {
-            var popupWindow = this.IsHtmlMode
+            var openFileDialog = this.IsHtmlMode
                 ? DialogFactory.GetOpenHtmlTemplate()
                 : DialogFactory.GetOpenWordTemplate();
 
-            if (popupWindow.ShowDialog().Value)
+            if (openFileDialog.ShowDialog().Value)
             {
-                this.TemplatePath = popupWindow.FileName;
+                this.TemplatePath = openFileDialog.FileName;
                 // Clearing the recent selection leaves TemplatePath as it is, because that setter
                 // skips null values.
                 this.SelectedRecentTemplate = null;
