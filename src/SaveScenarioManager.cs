@@ -290,7 +290,7 @@ namespace Docu_Generator
 
                         break;
                     }
-                    catch (IOException ex)
+                    catch (IOException)
                     {
                         if (MessageBox.Show(TranslationManager.Instance.Translate("SaveOptionsView.FileLocked") as string,
                             TranslationManager.Instance.Translate("AboutView.FormProductName") as string,

@@ -206,38 +206,33 @@ namespace Docu_Generator.ViewModel
 
         public void RecordDocumentMouseEntered()
         {
-            var tm = TranslationManager.Instance;
             // Translate returns object; a result that is not a string leaves the description null.
-            this.ButtonDescription = tm.Translate("SelectModeView.RecordButtonShortInfo") as string;
+            this.ButtonDescription = TranslationManager.Instance.Translate("SelectModeView.RecordButtonShortInfo") as string;
             this.currentHighlightedButton = HighlightedButton.RecordDocument;
         }
 
         public void OpenScenarioMouseEntered()
         {
-            var tm = TranslationManager.Instance;
-            this.ButtonDescription = tm.Translate("SelectModeView.OpenScenarioButtonShortInfo") as string;
+            this.ButtonDescription = TranslationManager.Instance.Translate("SelectModeView.OpenScenarioButtonShortInfo") as string;
             this.currentHighlightedButton = HighlightedButton.OpenScenarion;
         }
 
         public void RecentFilesMouseEntered()
         {
-            var tm = TranslationManager.Instance;
-            this.ButtonDescription = tm.Translate("SelectModeView.RecentFilesButtonShortInfo") as string;
+            this.ButtonDescription = TranslationManager.Instance.Translate("SelectModeView.RecentFilesButtonShortInfo") as string;
             this.currentHighlightedButton = HighlightedButton.RecentFiles;
         }
 
         public void WindowMouseLeave()
         {
-            var tm = TranslationManager.Instance;
-            this.ButtonDescription = tm["SelectModeView.DocoGeneratorShortInfo"];
+            this.ButtonDescription = TranslationManager.Instance["SelectModeView.DocoGeneratorShortInfo"];
             this.currentHighlightedButton = HighlightedButton.MainWindow;
         }
 
         public void OpenRecordDocument()
         {
             Log.Info("Record New Scenarion...");
-            var recScen = new RecordScenarioViewWindow();
-            recScen.Show();
+            new RecordScenarioViewWindow().Show();
             // The recording window is shown before the start screen asks to be closed.
             this.RaiseRequestClose(this, null);
         }
